@@ -20,6 +20,13 @@ public class SGAudio : MonoBehaviour
 
     private bool mPlaying;
     public bool Playing { get { return mPlaying; } }
+
+    private void Awake()
+    {
+        // With no prefab to wire it, the AudioSource is the one that RequireComponent adds.
+        if (!audioSource) audioSource = GetComponent<AudioSource>();
+    }
+
     public Yieldable Play()
     {
         // An instance cannot be played again until its current playback has finished.

@@ -4,23 +4,13 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 using Assets.Src.Core.Common;
-using Assets.Src.Core.Const;
-using Assets.Src.Core.Framework.Domain;
 using FF.Event;
-using FF.Extensions;
 using FF.IOC;
 using FF.IOC.Injection;
-using FF.Pool;
 using FF.Worker;
-using Assets.Src.SG.Browser;
-using Assets.Src.SG.Browser.HTTP;
 using Assets.Src.SG.M;
-using Assets.Src.SG.M.MCommon.Base;
-using Assets.Src.SG.React;
 using Assets.Src.SG.Server.DTO;
 using Assets.Src.SG.Server.Enum;
-using FF.Network;
-using FF.Worker.Async;
 using Assets.Src.SG.System.Domain;
 
 namespace Assets.Src.SG.System {

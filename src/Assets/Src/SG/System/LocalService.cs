@@ -1,10 +1,7 @@
 using Assets.Src.Core.Common;
 using Assets.Src.Core.Framework;
-using Assets.Src.Core.Framework.Domain;
-using FF.Extensions;
 using FF.IOC.Injection;
 using FF.Worker;
-using FF.Worker.Async;
 using System.Collections.Generic;
 
 namespace Assets.Src.SG.System {

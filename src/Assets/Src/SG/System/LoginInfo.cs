@@ -1,24 +1,11 @@
 using Assets.Src.Core.Framework;
-using Assets.Src.Core.Const;
-using Assets.Browser.HTTP;
 using Assets.Src.SG.Server.DTO;
-using Assets.Browser;
 using Assets.Src.SG.Server.Enum;
 using FF.Event;
-using FF.Extensions;
 using FF.IOC.Injection;
-using UnityEngine.SceneManagement;
 using Assets.Src.Core.Common;
 using Assets.Src.SG.M;
-using Assets.Src.SG.Exceptions;
-using Assets.Src.SG.M.MCommon.Base;
-using FF.Network.UDP;
 using FF.Worker;
-using FF.Worker.Async;
-using FF.Pool;
-using FF.Lang;
-using FF.Domain;
-using Assets.Src.Core.Framework.Excep;
 
 namespace Assets.Src.SG.System {
     /// <summary>

@@ -1,6 +1,7 @@
 using Assets.Src.Core.Common;
 using Assets.Src.Core.Framework;
 using Assets.Src.Core.Framework.Net;
+using Assets.Src.SG.System.Domain;
 using Assets.Src.SG.M.MGameEntry.View;
 using FF.IOC;
 using FF.IOC.Binding;
@@ -59,7 +60,7 @@ namespace Assets.Src.SG.System
 
         protected override void DoConfigItemModel(ItemModelBindHelper helper)
         {
-
+            helper.Bind<SGItemModel>();
         }
 
         protected override void DoConfigService(ServiceBindHelper helper)

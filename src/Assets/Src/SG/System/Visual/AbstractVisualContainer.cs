@@ -1,5 +1,4 @@
 using Assets.Src.Core.Framework;
-using FF.Pool;
 using FF.Worker;
 using System;
 using UnityEngine;

@@ -1,0 +1,4 @@
+namespace Assets.Src.SG.System.Visual
+{
+    public enum AppearType { NONE, SHIFT_IN_FROM_BOTTOM }
+}

@@ -1,0 +1,4 @@
+public enum SGAudioType
+{
+    EFFECT_UI_CLICK_202 = 202,
+}
