@@ -9,12 +9,10 @@ using UnityEngine.UI;
 
 public static class Scene
 {
-    public static readonly string[] Roots = { "WorldRoot", "ContentRoot", "ContentUpRoot", "PopRoot", "GuideRoot", "InfoRoot" };
-
     public static void Build()
     {
         var canvas = new GameObject("Canvas", typeof(RectTransform), typeof(Canvas), typeof(CanvasScaler), typeof(GraphicRaycaster));
-        foreach (var name in Roots)
+        foreach (var name in new[] { "WorldRoot", "ContentRoot", "ContentUpRoot", "PopRoot", "GuideRoot", "InfoRoot" })
         {
             var root = new GameObject(name, typeof(RectTransform));
             root.transform.SetParent(canvas.transform, false);

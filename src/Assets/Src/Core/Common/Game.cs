@@ -10,11 +10,6 @@ namespace Assets.Src.Core.Common
         {
             return new GameVer { mVersion = version };
         }
-
-        public override string ToString()
-        {
-            return mVersion;
-        }
     }
 
     public class EventHelper { }
