@@ -45,18 +45,20 @@ public class TextAsset : Object {
 }
 public static class JsonUtility {
   class Fields : DefaultContractResolver {
-    protected override List<MemberInfo> GetSerializableMembers(Type t) {
-      var l = new List<MemberInfo>();
-      for (var b = t; b != null && b != typeof(object); b = b.BaseType)
-        l.InsertRange(0, b.GetFields(Component.DF).Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute))
-          && (f.IsPublic || f.IsDefined(typeof(SerializeField)))));
-      return l;
-    }
+    protected override List<MemberInfo> GetSerializableMembers(Type t) => SerializedFields(t).ToList<MemberInfo>();
     protected override JsonProperty CreateProperty(MemberInfo m, MemberSerialization ms) {
       var p = base.CreateProperty(m, ms);
       p.Readable = p.Writable = true;
       return p;
     }
+  }
+  // The fields Unity serializes: public or [SerializeField], not readonly or [NonSerialized]; base types' first.
+  internal static List<FieldInfo> SerializedFields(Type t) {
+    var l = new List<FieldInfo>();
+    for (var b = t; b != null && b != typeof(object); b = b.BaseType)
+      l.InsertRange(0, b.GetFields(Component.DF).Where(f => !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute))
+        && (f.IsPublic || f.IsDefined(typeof(SerializeField)))));
+    return l;
   }
   static readonly JsonSerializerSettings set = new() { ContractResolver = new Fields(), ObjectCreationHandling = ObjectCreationHandling.Replace };
   public static string ToJson(object obj) => JsonConvert.SerializeObject(obj, Formatting.None, set);

@@ -56,10 +56,9 @@ public class GameObject : Object {
     var c = (Component)Activator.CreateInstance(type, true);
     c.go = this; comps.Add(c);
     // As Unity's serializer does, serialized lists and arrays of a new component start empty.
-    for (var b = type; b != typeof(Component); b = b.BaseType)
-      foreach (var f in b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-        if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.GetValue(c) is null && (f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
-          f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
+    foreach (var f in JsonUtility.SerializedFields(type))
+      if (f.GetValue(c) is null && (f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
+        f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
     if (c is Behaviour h) Host.behs.Add(h);
     c.Refresh();
     return c;
