@@ -83,7 +83,7 @@ public class UITests
     }
 
     [Fact]
-    public void SpriteAnimeShowsTheFramesInTurnAndStopsOnTheLast()
+    public void SpriteAnimeShowsTheFramesInTurnAndStopsOnTheLastEachPlay()
     {
         Host.Clear();
         var sprites = new Sprite[4];
@@ -96,16 +96,19 @@ public class UITests
         anime.SpriteSheet = sheet;
         int rounds = 0;
         anime.OnRoundEnd.AddHandler((a, r) => rounds += r);
-        anime.Play();
         var shown = new List<int>();
-        for (int f = 0; f < 40; f++)
+        for (int play = 1; play <= 2; play++)
         {
-            Host.Frame();
-            int index = System.Array.IndexOf(sprites, image.sprite);
-            if (shown.Count == 0 || shown[shown.Count - 1] != index) shown.Add(index);
+            anime.Play();
+            for (int f = 0; f < 40; f++)
+            {
+                Host.Frame();
+                int index = System.Array.IndexOf(sprites, image.sprite);
+                if (shown.Count == 0 || shown[shown.Count - 1] != index) shown.Add(index);
+            }
+            Assert.False(anime.Playing);
+            Assert.Equal(play, rounds);
         }
-        Assert.Equal(new[] { 0, 1, 2, 3 }, shown);
-        Assert.False(anime.Playing);
-        Assert.Equal(1, rounds);
+        Assert.Equal(new[] { 0, 1, 2, 3, 0, 1, 2, 3 }, shown);
     }
 }

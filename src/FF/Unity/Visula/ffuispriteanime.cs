@@ -229,9 +229,10 @@ namespace FF.Unity.Visula
                 if (!loop)
                 {
                     // A non-looping animation stops on the last frame and reports the rounds
-                    // completed.
+                    // completed; the next play starts again from the first.
                     schedule = 1;
                     var v = UpdateSprite(ss);
+                    schedule = 0;
                     mPlaying = false;
                     mOnRoundEnd.Trigger(this, round);
                     return v;
@@ -246,8 +247,8 @@ namespace FF.Unity.Visula
 
         private bool UpdateSprite(FFSpriteSheet ss)
         {
-            // Lerp to Count-1 means the last frame shows only when schedule reaches exactly 1.
-            int currFrameIndex = (int)Mathf.Lerp(0, ss.SpriteCount - 1, schedule);
+            // Each frame takes an equal share of the round; schedule 1 shows the last frame.
+            int currFrameIndex = (int)Mathf.Min(Mathf.Lerp(0, ss.SpriteCount, schedule), ss.SpriteCount - 1);
             // Images are touched only when the frame index changes, and true means a sprite was
             // set.
             if (mLastFrameIndex != currFrameIndex)
@@ -268,12 +269,13 @@ namespace FF.Unity.Visula
 
         private static void CenterUpdate()
         {
+            int i = lastIndex;
             try
             {
                 int updateAmount = 0;
                 // Resumes from the saved index; the animation that filled the budget is updated
                 // again next frame.
-                for (int i = lastIndex; i < animes.Count; i++)
+                for (; i < animes.Count; i++)
                 {
                     if (animes[i].DoUpdate())
                     {
@@ -292,6 +294,8 @@ namespace FF.Unity.Visula
             }
             catch (Exception e)
             {
+                // The next frame goes on past the animation that threw.
+                lastIndex = i + 1;
                 Debug.LogException(e);
             }
         }
