@@ -14,14 +14,12 @@ namespace Assets.Src.SG.System.Visual
 
         protected virtual void Start()
         {
-            UIVisualContainer Tmp;
-            TryGetUIContainer(out Tmp);
+            TryGetUIContainer(out _);
         }
 
         protected virtual void OnEnable()
         {
-            UIVisualContainer Tmp;
-            TryGetUIContainer(out Tmp);
+            TryGetUIContainer(out _);
         }
 
         public string ElementName
@@ -73,7 +71,7 @@ namespace Assets.Src.SG.System.Visual
             }
             try
             {
-                mUIContainer = base.GetComponentInParent<UIVisualContainer>();
+                mUIContainer = GetComponentInParent<UIVisualContainer>();
                 if (CheckUIContainer())
                 {
                     c = mUIContainer;
@@ -89,29 +87,26 @@ namespace Assets.Src.SG.System.Visual
 
         protected void AccessEvent(global::System.Action<Core.Framework.UIEventAgent> action)
         {
-            UIVisualContainer Tmp;
-            if (TryGetUIContainer(out Tmp))
+            if (TryGetUIContainer(out UIVisualContainer container))
             {
                 // Assumes the container's CurrView is set whenever the container is active.
-                action.Invoke(Tmp.CurrView.UIEventAgent);
+                action.Invoke(container.CurrView.UIEventAgent);
             }
         }
 
         protected void AccessContainer(global::System.Action<UIVisualContainer> action)
         {
-            UIVisualContainer Tmp;
-            if (TryGetUIContainer(out Tmp))
+            if (TryGetUIContainer(out UIVisualContainer container))
             {
-                action(Tmp);
+                action(container);
             }
         }
 
         protected void AccessView(global::System.Action<Core.Framework.View> action)
         {
-            UIVisualContainer Tmp;
-            if (TryGetUIContainer(out Tmp))
+            if (TryGetUIContainer(out UIVisualContainer container))
             {
-                action(Tmp.CurrView);
+                action(container.CurrView);
             }
         }
 
