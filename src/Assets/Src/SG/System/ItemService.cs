@@ -21,7 +21,7 @@ namespace Assets.Src.SG.System {
     internal class ItemService : PushReceiverService
     {
         [Inject(Required = false)]
-        private ResService mResServcie;
+        private ResService mResService;
         [Inject(Required = false)]
         private Injector mInjector;
         [Inject(Required = false)]
@@ -258,7 +258,7 @@ namespace Assets.Src.SG.System {
             mItemProviderMap = new Dictionary<SGItemType, ItemProvider>();
             mCapacitySupplierMap = new Dictionary<long, CapacitySupplier>();
 
-            ResGhost ghost = mResServcie.LoadText("config/itemmodelinfo", "ItemModelInfo");
+            ResGhost ghost = mResService.LoadText("config/itemmodelinfo", "ItemModelInfo");
             yield return ghost;
             TextAsset infoTxt = ghost.AsText();
             string infoText = infoTxt.text;
@@ -282,14 +282,14 @@ namespace Assets.Src.SG.System {
                     return i.ItemType;
                 });
             yield return Jobs.TransferEnd();
-            mResServcie.Back(infoTxt);
-            ghost = mResServcie.LoadText("config/itemmodels", "ItemModels");
+            mResService.Back(infoTxt);
+            ghost = mResService.LoadText("config/itemmodels", "ItemModels");
             yield return ghost;
             TextAsset itemsText = ghost.AsText();
             // Bytes are copied out before the asset is returned, because models are decoded from
             // them later.
             mItemModelsBytes = itemsText.bytes;
-            mResServcie.Back(itemsText);
+            mResService.Back(itemsText);
         }
 
         protected override void DoStop() {
