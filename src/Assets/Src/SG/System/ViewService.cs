@@ -268,7 +268,7 @@ namespace Assets.Src.SG.System
             }
         }
 
-        #region iml
+        #region impl
         IEnumerator<Yieldable> Service.Start()
         {
             mViewMap = new Dictionary<int, SimpleLinkNode<View>>();
