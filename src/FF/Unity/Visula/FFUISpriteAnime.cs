@@ -214,10 +214,10 @@ namespace FF.Unity.Visula
         {
             // One round lasts count / frameRate seconds; 20 sprites at 10 fps gives 2s, so 0.5s
             // passed adds 0.25.
-            float durt = (float)ss.SpriteCount / (float)frameRate;
+            float duration = (float)ss.SpriteCount / frameRate;
             float passed = currTime - mLastTime;
             mLastTime = currTime;
-            float roundSchedule = passed / durt;
+            float roundSchedule = passed / duration;
             schedule += roundSchedule;
             // Whole rounds are taken off, leaving the fraction; a long gap can finish several
             // rounds at once.
