@@ -22,9 +22,9 @@ public class Test3 : MonoBehaviour
     void Start()
     {
         // The job system must be started before tweens or jobs are run here.
-        UnityWorkerDriver v = new UnityWorkerDriver("MAIN", Thread.CurrentThread.ManagedThreadId);
-        ThreadWorkerDriver c = new ThreadWorkerDriver("ASSISTANT", 50);
-        JobCenter.Ins.Init(v, c);
+        UnityWorkerDriver mainDriver = new UnityWorkerDriver("MAIN", Thread.CurrentThread.ManagedThreadId);
+        ThreadWorkerDriver assistantDriver = new ThreadWorkerDriver("ASSISTANT", 50);
+        JobCenter.Ins.Init(mainDriver, assistantDriver);
     }
 
     void Update()
