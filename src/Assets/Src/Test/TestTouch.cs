@@ -29,7 +29,7 @@ namespace Assets.Src.Test
             // IsPointerOverGameObject needs an EventSystem in the scene.
             if (Input.GetMouseButton(0) && !EventSystem.current.IsPointerOverGameObject())
             {
-                Debug.Log(string.Empty + Input.touchCount);
+                Debug.Log(Input.touchCount);
             }
             if (Input.touchCount == 1)
             {
